@@ -208,10 +208,10 @@ public class Dimension : MonoBehaviour
 
             if (i < galaxyXPosCount && i < galaxyXDirCount)
             {
-                x = level.ballPositions[i * 2];
-                y = level.ballPositions[i * 2 + 1];
-                float dirX = level.ballDirections[i * 2];
-                float dirY = level.ballDirections[i * 2 + 1];
+                x = (float)level.ballPositions[i * 2];
+                y = (float)level.ballPositions[i * 2 + 1];
+                float dirX = (float)level.ballDirections[i * 2];
+                float dirY = (float)level.ballDirections[i * 2 + 1];
                 newBall = Alpha.GOPool.GetItem<Ball>("ball", board.transform);
                 newBall.Initialize(new Vector3(x, y, -1f), new Vector3(dirX, dirY, 0f), level.ballSpeed);
             }
@@ -403,8 +403,8 @@ public class Dimension : MonoBehaviour
         int starCount = level.starPositions.Length / 2;
         for (int i = 0; i < starCount; ++i)
         {
-            float x = level.starPositions[i * 2];
-            float y = level.starPositions[i * 2 + 1];
+            float x = (float)level.starPositions[i * 2];
+            float y = (float)level.starPositions[i * 2 + 1];
 
             Star star = GOPool.GetItem<Star>("star", board.transform);
             star.Initialize(new Vector3(x, y, -1f));

@@ -59,10 +59,9 @@ public class GameBooster : MonoBehaviour {
 			return;
 		}
 
-		// Count goes up before the charge, so the amount taken from the wallet is the next price,
-		// not the one the check above compared against.
-		Count++;
+		// The price the check compared against is charged; Count then raises the next price.
 		PriveLio.Wallet.Use("gem", Price);
+		Count++;
 		PriveLio.Wallet.Save();
 		UpdatePriceLabel();
 		BMSoundHelper.Play(type.ToString().ToLower(), loop:false, volume:1f);

@@ -45,6 +45,7 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 
 		/// 레벨 텍스트 갱신
 		UpdateLatestPlayLabel(latestPlayInfo);
+		UpdateNewBadgeAtModeButton();
 
 		if(!form.activeSelf) {
 			form.SetActive(true);

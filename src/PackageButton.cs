@@ -41,6 +41,7 @@ public class PackageButton : MonoBehaviour {
 		}
 		UpdateStateGo(package.record.State);
 		UpdateAppearanceByState(package);
+		UpdateNewBadge(package);
 	}
 
 	public void Abandon() {

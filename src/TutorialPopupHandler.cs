@@ -195,7 +195,7 @@ public class TutorialPopupHandler : MonoBehaviour, IPopupWnd
         DataContainer<Data.Root>.Data.gameData.record.didFinishTutorial = true;
         DataContainer<Data.Root>.Data.gameData.SaveContext();
 
-        Scene.ClosePopup("TutorialPopup", BEHAVIOUR.CLOSE);
+        Scene.ClosePopup("TutorialPopup", BEHAVIOUR.PLAY_TUTORIAL);
     }
 
     void BeginTutorial(Data.Level level)
