@@ -26,7 +26,7 @@ public class SettingPopupHandler : MonoBehaviour, IPopupWnd
 	void OnClickNotificationButton()
 	{
 		BMSoundHelper.Play("button");
-		Data.GameData gameData = DataContainer<Data.Root>.Data.gameData;
+		Data.SavedRecord<Data.GameRecord> gameData = DataContainer<Data.Root>.Data.gameData;
 		gameData.record.enableNotification = !gameData.record.enableNotification;
 		gameData.SaveContext();
 		UpdateNotificationLabel();

@@ -13,7 +13,7 @@ public class PlayTests
 		return "drag slicer 0 " + pointer.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	static Slicer[] ActiveSlicers(World world)
+	static Slicer[] ActiveSlicers()
 	{
 		return Engine.ActiveObjects().Select(g => g.GetComponent<Slicer>()).Where(s => s != null).ToArray();
 	}
@@ -47,12 +47,12 @@ public class PlayTests
 		{
 			world.StartPlayer();
 			world.Run("send MainScene OnClickStartButton", "wait 1.2");
-			Slicer first = ActiveSlicers(world).Single();
+			Assert.Single(ActiveSlicers());
 			world.Run(DropOnRow(2f), "wait 1");
 			Mission mission = world.Get<Mission>("Mission");
 			Assert.Equal(2, mission.LifeCount);
 			Assert.Equal(0f, mission.RemovedAreaSize);
-			Slicer dealt = ActiveSlicers(world).Single();
+			Slicer dealt = ActiveSlicers().Single();
 			Assert.Equal(Slicer.TYPE.UD, dealt.Type);
 			Assert.Empty(Scene.PopupNames);
 		}
@@ -71,7 +71,7 @@ public class PlayTests
 			Assert.Equal(0f, mission.RemovedAreaSize);
 			Assert.Equal(50f, mission.WholeAreaSize, 1);
 			Assert.Empty(Scene.PopupNames);
-			Assert.Single(ActiveSlicers(world));
+			Assert.Single(ActiveSlicers());
 		}
 	}
 
@@ -85,7 +85,7 @@ public class PlayTests
 			GameBooster fast = world.Get<GameBooster>("FastBooster");
 			world.Run("send FastBooster OnDidClick");
 			Assert.Equal(0, fast.Count);
-			Assert.Empty(ActiveSlicers(world)[0].boosters);
+			Assert.Empty(ActiveSlicers()[0].boosters);
 
 			PriveLio.Wallet.Add("gem", 150);
 			world.Run("send FastBooster OnDidClick");
@@ -93,7 +93,7 @@ public class PlayTests
 			Assert.Equal(1, fast.Count);
 			Assert.Equal("200", world.Get<tk2dTextMesh>("PriceLabel").text);
 			Assert.Equal("50", world.Get<tk2dTextMesh>("PocketLabel").text);
-			Assert.Contains(GameBooster.TYPE.SLICER_FAST, ActiveSlicers(world)[0].boosters);
+			Assert.Contains(GameBooster.TYPE.SLICER_FAST, ActiveSlicers()[0].boosters);
 		}
 	}
 
@@ -108,7 +108,7 @@ public class PlayTests
 			level.maxSlicerDisplayCount = 4;
 			Scene.ChangeTo("PlayScene", new LevelInfo(0, 0));
 			world.Run("wait 1.2");
-			Slicer[] slicers = ActiveSlicers(world);
+			Slicer[] slicers = ActiveSlicers();
 			Assert.Equal(4, slicers.Length);
 			Assert.Equal(Slicer.TYPE.UL, slicers[0].Type);
 			Assert.False(slicers[0].CanRotate);

@@ -25,8 +25,8 @@ namespace Data
 
 		public Package[] packages;
 		public Tutorial tutorial;
-		public GameData gameData;
-		public UserData userData;
+		public SavedRecord<GameRecord> gameData;
+		public SavedRecord<UserRecord> userData;
 
 		public void Load()
 		{
@@ -37,8 +37,8 @@ namespace Data
 				package.LoadContext();
 			}
 			tutorial = new Tutorial { levels = ReadLevels(list.tutorial) };
-			gameData = new GameData { record = Context.Read<GameRecord>(GameData.KEY) };
-			userData = new UserData { record = Context.Read<UserRecord>(UserData.KEY) };
+			gameData = new SavedRecord<GameRecord>("GameData");
+			userData = new SavedRecord<UserRecord>("UserData");
 		}
 
 		static Level[] ReadLevels(string packageName)
@@ -58,17 +58,6 @@ namespace Data
 		public bool didFinishTutorial = false;
 	}
 
-	public class GameData
-	{
-		public const string KEY = "GameData";
-		public GameRecord record;
-
-		public void SaveContext()
-		{
-			Context.Write(KEY, record);
-		}
-	}
-
 	public class UserRecord
 	{
 		public string latestPlayInfo = "0/0";
@@ -78,14 +67,23 @@ namespace Data
 		public int showThreePackageSuggest;
 	}
 
-	public class UserData
+	/// <summary>
+	/// A record kept under its own key in PlayerPrefs.
+	/// </summary>
+	public class SavedRecord<T> where T : new()
 	{
-		public const string KEY = "UserData";
-		public UserRecord record;
+		readonly string key;
+		public T record;
+
+		public SavedRecord(string _key)
+		{
+			key = _key;
+			record = Context.Read<T>(key);
+		}
 
 		public void SaveContext()
 		{
-			Context.Write(KEY, record);
+			Context.Write(key, record);
 		}
 	}
 

@@ -20,6 +20,11 @@ public static partial class Layouts
 		GameObject root = Root("EditorScene", out cam, out curtain);
 		EditConditions conditions = Node("EditConditions", root.transform, BOARD_POSITION.x, BOARD_POSITION.y).AddComponent<EditConditions>();
 		conditions.packageName = "basic";
+		conditions.ballCount = 1;
+		conditions.ballSpeed = 3;
+		conditions.lifeCount = 3;
+		conditions.maxSlicerDisplayCount = 1;
+		conditions.targetPercent = 40;
 		WaypointManager pointManager = Node("WaypointManager", root.transform).AddComponent<WaypointManager>();
 		pointManager.selected.points = new List<Vector3> { new Vector3(0, 0, 0), new Vector3(10, 0, 0), new Vector3(10, 10, 0), new Vector3(0, 10, 0) };
 		tk2dTextMesh packageName = Label("PackageNameLabel", root.transform, string.Empty, -3f, 9f);
