@@ -263,7 +263,7 @@ namespace UnityEngine
 		public static bool fullScreen { get; set; }
 	}
 
-	public class AsyncOperation { public bool isDone { get; internal set; } }
+	public class AsyncOperation { }
 
 	public static class Application
 	{
@@ -286,7 +286,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 }

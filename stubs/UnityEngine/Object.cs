@@ -68,9 +68,6 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T>() where T : class { return go.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() where T : class { return go.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : class { return go.GetComponentsInChildren<T>(); }
-		public void SendMessage(string method, object arg = null) { go.SendMessage(method, arg); }
 		internal virtual bool IsEnabled { get { return true; } }
 	}
 

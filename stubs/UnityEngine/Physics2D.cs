@@ -18,13 +18,12 @@ namespace UnityEngine
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size { get; set; } = Vector2.one;
-		public Vector2 offset { get; set; }
 		public override Bounds bounds
 		{
 			get
 			{
 				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.TransformPoint(offset), new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0f));
+				return new Bounds(transform.position, new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0f));
 			}
 		}
 		public override bool OverlapPoint(Vector2 p) { return bounds.Contains(p); }
@@ -97,7 +96,6 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public GameObject gameObject { get; internal set; }
-		public Collider2D collider { get; internal set; }
 	}
 
 	public struct RaycastHit2D
@@ -106,7 +104,6 @@ namespace UnityEngine
 		public Collider2D collider { get; internal set; }
 		public Vector2 point { get; internal set; }
 		public float distance { get; internal set; }
-		public float fraction { get; internal set; }
 	}
 
 	public static class Physics2D
@@ -122,7 +119,7 @@ namespace UnityEngine
 				float t = c is BoxCollider2D box ? Entry(box.bounds, start, end) : -1f;
 				for (int i = 0; !(c is BoxCollider2D) && i <= samples; i++)
 					if (c.OverlapPoint(start + (end - start) * ((float)i / samples))) { t = (float)i / samples; break; }
-				if (t >= 0f) hits.Add(new RaycastHit2D { collider = c, point = start + (end - start) * t, distance = t * length, fraction = t });
+				if (t >= 0f) hits.Add(new RaycastHit2D { collider = c, point = start + (end - start) * t, distance = t * length });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
@@ -182,8 +179,8 @@ namespace UnityEngine
 				foreach (Collider2D c in now)
 				{
 					if (body.touching.Contains(c)) continue;
-					c.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = body.gameObject, collider = circle });
-					body.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = c.gameObject, collider = c });
+					c.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = body.gameObject });
+					body.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = c.gameObject });
 				}
 				body.touching.Clear();
 				body.touching.UnionWith(now);

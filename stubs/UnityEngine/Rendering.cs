@@ -41,7 +41,6 @@ namespace UnityEngine
 		Vector3[] positions = new Vector3[0];
 		public float startWidth { get; set; }
 		public float endWidth { get; set; }
-		public bool useWorldSpace { get; set; }
 		public int positionCount
 		{
 			get { return positions.Length; }
@@ -62,15 +61,13 @@ namespace UnityEngine
 	{
 		public float duration { get; set; } = 1f;
 		public float startLifetime { get; set; } = 1f;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	/// <summary>Orthographic: orthographicSize is half the screen's height in world units.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 10f;
 
 		public static Camera main { get { return Engine.All<Camera>().FirstOrDefault(); } }
