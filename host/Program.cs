@@ -107,22 +107,11 @@ public static class Program
 		{
 			foreach (Component c in go.GetComponentsInChildren<Component>().Where(c => c.gameObject == go))
 			{
-				MethodInfo m = FindMethod(c.GetType(), method);
+				MethodInfo m = Engine.FindMethod(c.GetType(), method);
 				if (m != null && m.GetParameters().Length == 1) { value = Parse(m.GetParameters()[0].ParameterType, new[] { arg }); break; }
 			}
 		}
 		go.SendMessage(method, value);
-	}
-
-	static MethodInfo FindMethod(Type type, string name)
-	{
-		for (Type t = type; t != null; t = t.BaseType)
-		{
-			MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-				.FirstOrDefault(x => x.Name == name);
-			if (m != null) return m;
-		}
-		return null;
 	}
 
 	static void Broadcast(string method, object arg)

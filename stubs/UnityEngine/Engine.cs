@@ -22,7 +22,6 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static string pendingLevel;
 		static float fixedTime;
-		static int frame;
 		static bool prevHeld;
 		static GameObject pressed;
 
@@ -79,7 +78,8 @@ namespace UnityEngine
 				foreach (GameObject g in Walk(r, true)) yield return g;
 		}
 
-		internal static MethodInfo FindMethod(Type type, string name)
+		/// <summary>The instance method a message of that name reaches, with at most one parameter.</summary>
+		public static MethodInfo FindMethod(Type type, string name)
 		{
 			if (methods.TryGetValue((type, name), out MethodInfo found)) return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType)
@@ -89,13 +89,13 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static object Call(Component c, string method, object arg = null)
+		internal static void Call(Component c, string method, object arg = null)
 		{
-			if (!(c is MonoBehaviour)) return null;
+			if (!(c is MonoBehaviour)) return;
 			MethodInfo m = FindMethod(c.GetType(), method);
-			if (m == null) return null;
+			if (m == null) return;
 			object[] args = m.GetParameters().Length == 0 ? null : new[] { arg };
-			return m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
+			m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
 		}
 
 		/// <summary>Awake once when first active, OnEnable/OnDisable on each change, as Unity does.</summary>
@@ -148,7 +148,6 @@ namespace UnityEngine
 		/// </summary>
 		public static void Frame(float dt)
 		{
-			frame++;
 			Time.deltaTime = Time.smoothDeltaTime = dt;
 			Time.time += dt;
 			ProcessPointer();

@@ -195,12 +195,7 @@ namespace UnityEngine
 		{
 			if (!activeInHierarchy) return;
 			foreach (Component c in components.ToArray())
-			{
-				if (!(c is MonoBehaviour) || c.destroyed) continue;
-				MethodInfo m = Engine.FindMethod(c.GetType(), method);
-				if (m == null) continue;
-				m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
-			}
+				if (!c.destroyed) Engine.Call(c, method, arg);
 		}
 
 		internal void RefreshTree()
