@@ -55,6 +55,14 @@ public class PlayTests
 			Slicer dealt = ActiveSlicers().Single();
 			Assert.Equal(Slicer.TYPE.UD, dealt.Type);
 			Assert.Empty(Scene.PopupNames);
+
+			// The next slicer dropped where the ball is about to be: both arms touch it at once.
+			world.Run("wait 1");
+			GameObject ball = Program.Find("ball")[0];
+			Vector2 ahead = (Vector2)ball.transform.position + ball.GetComponent<Rigidbody2D>().velocity * (13f / 60f);
+			world.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag slicer {0} {1}", ahead.x, ahead.y - 1.9f), "wait 0.1");
+			Assert.Equal(1, mission.LifeCount);
+			Assert.Single(ActiveSlicers());
 		}
 	}
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's 2D physics: box, circle and edge colliders, a circle body that moves each
-// fixed step and bounces off boxes and edges, OnCollisionEnter2D on first touch, and LinecastAll.
+// fixed step and bounces off boxes and edges, OnCollisionEnter2D on first touch
+// (none for a collider disabled by then), and LinecastAll.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -178,7 +179,8 @@ namespace UnityEngine
 				}
 				foreach (Collider2D c in now)
 				{
-					if (body.touching.Contains(c)) continue;
+					// A collider disabled by an earlier contact's message collides with nothing.
+					if (body.touching.Contains(c) || !c.enabled) continue;
 					c.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = body.gameObject });
 					body.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = c.gameObject });
 				}
