@@ -19,6 +19,12 @@ public class TutorialTests
 			world.Run("drag slicer 3 -1", "wait 1");
 			Assert.Equal(1, TutorialPopupHandler.stepIndex);
 			world.Run("wait 2");
+			Assert.Equal(1, world.Count("Label1"));
+			Assert.Equal(1, world.Count("StarRoot"));
+
+			world.Run("drag slicer -2 1.3", "wait 1.5");
+			Assert.Equal(1, world.Count("StarImage1"));
+			world.Run("wait 2");
 			Assert.Equal(1, world.Count("Label4"));
 
 			world.Run("drag slicer -2 1.3", "wait 3");
