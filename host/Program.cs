@@ -99,7 +99,8 @@ public static class Program
 		return go;
 	}
 
-	/// <summary>SendMessage, with the argument read as the receiving method's parameter type.</summary>
+	/// <summary>SendMessage, with the argument read as the receiving method's parameter type; for a
+	/// component, the argument names the object that holds it.</summary>
 	static void Send(GameObject go, string method, string arg)
 	{
 		object value = null;
@@ -108,7 +109,10 @@ public static class Program
 			foreach (Component c in go.GetComponentsInChildren<Component>().Where(c => c.gameObject == go))
 			{
 				MethodInfo m = Engine.FindMethod(c.GetType(), method);
-				if (m != null && m.GetParameters().Length == 1) { value = Parse(m.GetParameters()[0].ParameterType, new[] { arg }); break; }
+				if (m == null || m.GetParameters().Length != 1) continue;
+				Type type = m.GetParameters()[0].ParameterType;
+				value = typeof(Component).IsAssignableFrom(type) ? One(arg).GetComponent(type) : Parse(type, new[] { arg });
+				break;
 			}
 		}
 		go.SendMessage(method, value);

@@ -49,14 +49,35 @@ public class EditorTests
 	}
 
 	[Fact]
-	public void MergeOfTheShippedBasicFilesEqualsThePackageFile()
+	public void RemovingABallLeavesItOutOfTheSave()
 	{
 		using (World world = OpenEditor())
 		{
-			string shipped = File.ReadAllText("Assets/Data/text/pkg_basic.txt");
-			File.Delete("Assets/Data/text/pkg_basic.txt");
-			world.Run("send EditConditions Merge");
-			Assert.Equal(shipped, File.ReadAllText("Assets/Data/text/pkg_basic.txt"));
+			world.Run("set EditConditions EditConditions.ballCount 2", "send EditConditions New", "send EditConditions AddBall");
+			Assert.Equal(3, world.Count("EditorBall"));
+			world.Run("send EditConditions RemoveBall EditorBall#0", "send EditConditions Save");
+			Assert.Equal(2, world.Count("EditorBall"));
+			Data.Level saved = JsonFx.Json.JsonReader.Deserialize<Data.Level>(File.ReadAllText("Assets/Data/text/levels/basic/1.txt"));
+			Assert.Equal(4, saved.ballPositions.Length);
+			Assert.Equal(1, saved.ballCount);
+		}
+	}
+
+	[Fact]
+	public void MergeOfTheShippedSplitFilesEqualsEachPackageFile()
+	{
+		using (World world = OpenEditor())
+		{
+			string[] packages = Directory.GetDirectories("Assets/Data/text/levels").Select(Path.GetFileName).ToArray();
+			Assert.Equal(7, packages.Length);
+			foreach (string package in packages)
+			{
+				string file = "Assets/Data/text/pkg_" + package + ".txt";
+				string shipped = File.ReadAllText(file);
+				File.Delete(file);
+				world.Run("set EditConditions EditConditions.packageName " + package, "send EditConditions Merge");
+				Assert.Equal(shipped, File.ReadAllText(file));
+			}
 		}
 	}
 
