@@ -34,6 +34,7 @@ public class CountAnimation : MonoBehaviour
                 UpdateText();
             }).OnComplete(delegate {
                 num = target;
+                UpdateText();
             });
         seq.Insert(0f, HOTween.To(this, durationSec, parms));
 

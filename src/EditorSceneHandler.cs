@@ -307,7 +307,7 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 		for(int i = 0; i < length; i++) {
 			string logPath = string.Format("{0}/{1}.txt", GetSplitTextPath(packageName), i + 1);
 			if(!File.Exists(logPath)) {
-				Debug.LogError(string.Format("{1} / {0}.txt 없는 레벨입니다. 레벨파일을 만들어주세요", i, conditions.packageName));
+				Debug.LogError(string.Format("{1} / {0}.txt 없는 레벨입니다. 레벨파일을 만들어주세요", i + 1, conditions.packageName));
 				break;
 			}
 			Data.Level loadLevelData = JsonReader.Deserialize<Data.Level>(File.ReadAllText(logPath));
@@ -325,13 +325,15 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
 	void MoveToNextLevel()
 	{
-		// currentLevel is null until a level has loaded, so these keys need a prior load.
+		// currentLevel is null until a level has loaded; until then these keys do nothing.
+		if(currentLevel == null) return;
 		LoadLevel(currentLevel.index + 2);	/// 원래는 index + 1 이여야 하지만 쿼리시 하나 낮은 레벨을 주기때문에 +2로 처리해줍니다. *이상하긴 하지만 테스트시에만 사용하는 기능이라 일단 이렇게 처리합니다. 
 		wall.gameObject.SetActive(false);
 	}
 
 	void MoveToPrevLevel()
 	{
+		if(currentLevel == null) return;
 		LoadLevel(currentLevel.index);	/// 원래는 index + 1 - 1 이여야 하지만 쿼리시 하나 낮은 레벨을 주기때문에 -1 이 필요없습니다. *이상하긴 하지만 테스트시에만 사용하는 기능이라 일단 이렇게 처리합니다. 
 		wall.gameObject.SetActive(false);
 	}

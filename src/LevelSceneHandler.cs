@@ -126,8 +126,8 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 			} else if(state == Data.Level.STATE.CLEAR_PLAY) {
 				if(i + 1 < package.levels.Length) {
 					levelButtons[i + 1].SetCurrentIndicator();
-					break;
 				}
+				break;
 			}
 		}
 	}

@@ -52,9 +52,8 @@ public class Mission : MonoBehaviour
     {
         get
         {
-            // TargetPercent is in percent units, so this returns a value 100 times smaller than
-            // the true fraction of the target.
-            return (RemovedAreaSize / WholeAreaSize) / TargetPercent;
+            // TargetPercent is in percent units, so the removed fraction is scaled to percent first.
+            return (RemovedAreaSize / WholeAreaSize) * 100f / TargetPercent;
         }
     }
 
@@ -264,7 +263,7 @@ public class Mission : MonoBehaviour
                 active = false;
                 break;
             default:
-                active = false;
+                active = true;
                 break;
         }
 

@@ -8,11 +8,11 @@ public class ScaleUpWhenActive : MonoBehaviour {
 
 	// Starts at .3 scale, overshoots to 1.4 over .5s, then settles to 1 over .4s every time the
 	// object is enabled.
-	transform.localScale = Vector3.one * .3f;
 	int id = transform.GetInstanceID();
 	// Finishing the previous pop by id stops two sequences fighting over the scale when the object
 	// is re-enabled quickly.
 	HOTween.Complete( id );
+	transform.localScale = Vector3.one * .3f;
 
 	SequenceParms parms = new SequenceParms().IntId(id);
 	Sequence sequence = new Sequence(parms);

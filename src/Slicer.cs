@@ -356,7 +356,7 @@ public class Slicer : MonoBehaviour
     /// </summary>
     private float GetDynamicOffsetYWithMousePos(Vector3 pos)
     {
-        float dynamicOffsetY = Mathf.Max(0f, pos.y - this.transform.parent.position.y + this.originPosition.y - 1f);
+        float dynamicOffsetY = Mathf.Max(0f, pos.y - this.transform.parent.position.y - this.originPosition.y - 1f);
         dynamicOffsetY = Mathf.Min(2f, dynamicOffsetY);
 
         return dynamicOffsetY;

@@ -61,7 +61,7 @@ public class Star : MonoBehaviour
 
     private void AnimateDisappear()
     {
-        int id = transform.GetInstanceID();
+        int id = this.gameObject.GetInstanceID();
         HOTween.Complete(id);
         HOTween.Kill(id);
 
@@ -88,6 +88,7 @@ public class Star : MonoBehaviour
 
     public void Abandon()
     {
+        HOTween.Kill(this.gameObject.GetInstanceID());
         Alpha.GOPool.Abandon(this.gameObject);
         this.gameObject.SetActive(false);
     }

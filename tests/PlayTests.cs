@@ -24,7 +24,9 @@ public class PlayTests
 		using (World world = new World())
 		{
 			world.StartPlayer();
-			world.Run("send MainScene OnClickStartButton", "wait 1.2", DropOnRow(5f), "wait 1");
+			world.Run("send MainScene OnClickStartButton", "wait 1.2");
+			Assert.Empty(Program.Find("LifeRoot"));
+			world.Run(DropOnRow(5f), "wait 1");
 			Assert.Equal(new[] { "ClearPopup" }, Scene.PopupNames.ToArray());
 			Assert.True(Dimension.Pause);
 
@@ -46,11 +48,13 @@ public class PlayTests
 		using (World world = new World())
 		{
 			world.StartPlayer();
+			World.Data.packages[0].levels[0].type = (int)Mission.TYPE.NOVICE;
 			world.Run("send MainScene OnClickStartButton", "wait 1.2");
 			Assert.Single(ActiveSlicers());
 			world.Run(DropOnRow(2f), "wait 1");
 			Mission mission = world.Get<Mission>("Mission");
 			Assert.Equal(2, mission.LifeCount);
+			Assert.Equal("2", world.Get<tk2dTextMesh>("LifeLabel").text);
 			Assert.Equal(0f, mission.RemovedAreaSize);
 			Slicer dealt = ActiveSlicers().Single();
 			Assert.Equal(Slicer.TYPE.UD, dealt.Type);

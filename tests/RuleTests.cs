@@ -59,6 +59,14 @@ public class RuleTests
 			first.SetActive(false);
 			Assert.Same(first, Alpha.GOPool.GetItem("star"));
 			Assert.Equal("star(Clone)", first.name);
+
+			// Warmed-up objects are the ones handed out: two requests make nothing more.
+			int made = 0;
+			Engine.RegisterPrefab("Prefabs/probe", () => { made++; return new GameObject("probe"); });
+			Alpha.GOPool.WarmUp("probe", 2);
+			Alpha.GOPool.GetItem("probe");
+			Alpha.GOPool.GetItem("probe");
+			Assert.Equal(2, made);
 		}
 	}
 

@@ -82,6 +82,7 @@ namespace Alpha {
 			for(int i=0; i<makeCount; i++){
 				GameObject item = CreateItem(itemName);
 				item.SetActive(false);
+				_Abandon(item);
 				
 				yield return null;
 			}
@@ -92,6 +93,7 @@ namespace Alpha {
 			for(int i=0; i<makeCount; i++){
 				GameObject item = CreateItem(itemName);
 				item.SetActive(false);
+				_Abandon(item);
 			}
 		}
 
