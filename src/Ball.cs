@@ -45,20 +45,18 @@ public class Ball : MonoBehaviour
 		rigidbody2D.velocity = Vector2.zero;
 
 		var sprite = GetComponent<tk2dSprite>();
-		int iid1 = transform.GetInstanceID();
-		int iid2 = transform.GetInstanceID();
+		int id = transform.GetInstanceID();
 		// Finishes any earlier kill tween so a repeat call starts from a known state.
-		HOTween.Complete(iid1);
-		HOTween.Complete(iid2);
+		HOTween.Complete(id);
 
 		// Abandon runs when the shrink ends, returning the ball to the pool.
-		var tparms = new TweenParms().Prop("localScale", new Vector3(0.3f, 0.3f, 0.3f)).IntId(iid1).Ease(EaseType.EaseOutQuad).OnComplete(() =>
+		var tparms = new TweenParms().Prop("localScale", new Vector3(0.3f, 0.3f, 0.3f)).IntId(id).Ease(EaseType.EaseOutQuad).OnComplete(() =>
                 {
 					Abandon();
                 });
 		HOTween.To(transform, 0.3f, tparms);
 
-		tparms = new TweenParms().Prop("color", new Color(1f, 1f, 1f, 0f)).IntId(iid2).Ease(EaseType.EaseOutQuad);
+		tparms = new TweenParms().Prop("color", new Color(1f, 1f, 1f, 0f)).IntId(id).Ease(EaseType.EaseOutQuad);
 		HOTween.To(sprite, 0.3f, tparms);
 	}
 

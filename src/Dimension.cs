@@ -197,8 +197,8 @@ public class Dimension : MonoBehaviour
     {
         // Positions and directions are flat x,y arrays, so 6 floats describe 3 balls. Balls beyond
         // either list get a random spot and direction.
-        int galaxyXPosCount = level.ballPositions == null ? 0 : level.ballPositions.Length / 2;
-        int galaxyXDirCount = level.ballDirections == null ? 0 : level.ballDirections.Length / 2;
+        int ballPosCount = level.ballPositions == null ? 0 : level.ballPositions.Length / 2;
+        int ballDirCount = level.ballDirections == null ? 0 : level.ballDirections.Length / 2;
 
         for (int i = 0; i < level.ballCount; ++i)
         {
@@ -206,7 +206,7 @@ public class Dimension : MonoBehaviour
             float x = 0;
             float y = 0;
 
-            if (i < galaxyXPosCount && i < galaxyXDirCount)
+            if (i < ballPosCount && i < ballDirCount)
             {
                 x = (float)level.ballPositions[i * 2];
                 y = (float)level.ballPositions[i * 2 + 1];
@@ -217,7 +217,6 @@ public class Dimension : MonoBehaviour
             }
             else
             {
-                Bounds bounds = board.GetGroundBounds();
                 // Random spots are retried until one lies on the board; if the board has no free
                 // point in 1..9 this loop never ends.
                 x = UnityEngine.Random.Range(1f, 9f);
@@ -283,7 +282,7 @@ public class Dimension : MonoBehaviour
             Slicer slicer = Alpha.GOPool.GetItem<Slicer>("slicer", slicerContainer);
             // Centers the row around x = 0 with 2.5 units spacing; for 3 slicers the x values are
             // 2.5, 0 and -2.5.
-            slicer.transform.localPosition = new Vector3(-2.5f * i - ((currentLevelData.maxSlicerDisplayCount - 1) * 0.5f) * -2.5f, 0f, 0f);
+            slicer.transform.localPosition = new Vector3(Slicer.GAP * i - ((currentLevelData.maxSlicerDisplayCount - 1) * 0.5f) * Slicer.GAP, 0f, 0f);
 
             int type = 0;
             bool reverse = false;
@@ -327,7 +326,7 @@ public class Dimension : MonoBehaviour
 
             if (slice.Length > 0 && slice.Length <= 1)
             {
-                slicerOrders.Add(System.Convert.ToInt32(slice.ToString()));
+                slicerOrders.Add(System.Convert.ToInt32(slice));
             }
             else if (slice.Length > 1 && slice.Length <= 2)
             {
@@ -378,7 +377,6 @@ public class Dimension : MonoBehaviour
         // Retries until MAX_STAR_COUNT positions fall on the board; no caller uses this overload.
         for (int i = 0; i < Dimension.MAX_STAR_COUNT; ++i)
         {
-            Bounds bounds = board.GetGroundBounds();
             float x = UnityEngine.Random.Range(1f, 10f);
             float y = UnityEngine.Random.Range(1f, 10f);
 

@@ -9,25 +9,23 @@ public class Ground : MonoBehaviour
 {
     public void Draw(Vector2[] positions)
     {
-        int count = 0;
-        count = positions.Length;
+        int count = positions.Length;
 
         MeshFilter mf = GetComponent<MeshFilter>();
         Mesh mesh = new Mesh();
 
-        Vector2[] input = positions;
         Vector3[] vertices = new Vector3[count];
         Vector2[] uvs = new Vector2[count];
         for (int i = 0; i < count; ++i)
         {
-            Vector2 p = input[i];
+            Vector2 p = positions[i];
             vertices[i] = new Vector3(p.x, p.y, 0f);
             uvs[i] = new Vector2(p.x, p.y);
         }
 
         // Triangle indices refer to the same order as positions, so the vertex array must not be
         // reordered.
-        Triangulator tr = new Triangulator(input);
+        Triangulator tr = new Triangulator(positions);
         int[] indices = tr.Triangulate();
 
         mesh.vertices = vertices;

@@ -99,8 +99,7 @@ namespace Alpha {
 
 		T _GetItem<T>(string itemName, Transform parent) where T : Component{
 			GameObject go = _GetItem(itemName, parent);
-			T foobar = go.GetComponent<T>();
-			return foobar;
+			return go.GetComponent<T>();
 		}
 
 		GameObject _GetItem(string itemName, Transform parent) {	
