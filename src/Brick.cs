@@ -16,8 +16,8 @@ public class Brick : MonoBehaviour
 		transform.localPosition = new Vector3(posX, posY, 0f);
 
 		// Adds 0.01 thickness so an axis-aligned segment never gets a zero-size collider side.
-		float width = isVertical ? 0.01f : Mathf.Abs(pathA.x - pathB.x) + 0.01f;
-		float height = isHorizon ? 0.01f : Mathf.Abs(pathA.y - pathB.y) + 0.01f;
+		float width = isVertical ? Wall.COLLIDER_WIDTH : Mathf.Abs(pathA.x - pathB.x) + Wall.COLLIDER_WIDTH;
+		float height = isHorizon ? Wall.COLLIDER_WIDTH : Mathf.Abs(pathA.y - pathB.y) + Wall.COLLIDER_WIDTH;
 
 		gameObject.GetComponent<BoxCollider2D>().size = new Vector2(width, height);
 	}

@@ -93,8 +93,7 @@ public class EditConditions : MonoBehaviour {
 	/// </summary>
 	public Data.Level GetConditionsFromInspector(Data.Level _level)
 	{
-		Data.Level output = _level;
-		return output;
+		return _level;
 	}
 
 	/// <summary>
@@ -104,7 +103,7 @@ public class EditConditions : MonoBehaviour {
 	public void SetConditionsToInspector(Data.Level _level)
 	{
 		// Stored as an int flag: 1 means endless, any other value means not endless.
-		isEndless = _level.isEndless == 1 ? true : false;
+		isEndless = _level.isEndless == 1;
 		levelNumber = _level.index;
 		type = (Mission.TYPE)_level.type;
 		lifeCount = _level.lifeCount;
@@ -167,8 +166,8 @@ public class EditConditions : MonoBehaviour {
 	{
 		List<double> output = new List<double>();
 		for(int i = 0; i < stars.Count; ++i) {
-			output.Add(System.Math.Round((double)stars[i].transform.localPosition.x, 2));
-			output.Add(System.Math.Round((double)stars[i].transform.localPosition.y, 2));
+			output.Add(System.Math.Round(stars[i].transform.localPosition.x, 2));
+			output.Add(System.Math.Round(stars[i].transform.localPosition.y, 2));
 		}
 		return output.ToArray();
 	}
@@ -233,8 +232,8 @@ public class EditConditions : MonoBehaviour {
 	{
 		List<double> output = new List<double>();
 		for(int i = 0; i < balls.Count; ++i) {
-			output.Add(System.Math.Round((double)balls[i].transform.localPosition.x, 2));
-			output.Add(System.Math.Round((double)balls[i].transform.localPosition.y, 2));
+			output.Add(System.Math.Round(balls[i].transform.localPosition.x, 2));
+			output.Add(System.Math.Round(balls[i].transform.localPosition.y, 2));
 		}
 		return output.ToArray();
 	}
@@ -247,8 +246,8 @@ public class EditConditions : MonoBehaviour {
 	{
 		List<double> output = new List<double>();
 		for(int i = 0; i < balls.Count; ++i) {
-			output.Add(System.Math.Round((double)balls[i].transform.right.x, 2));
-			output.Add(System.Math.Round((double)balls[i].transform.right.y, 2));
+			output.Add(System.Math.Round(balls[i].transform.right.x, 2));
+			output.Add(System.Math.Round(balls[i].transform.right.y, 2));
 		}
 		return output.ToArray();
 	}

@@ -86,7 +86,7 @@ public class PackageButton : MonoBehaviour {
 
 				// Percent of cleared levels with no decimals, e.g. 3 of 8 gives "38%"; a package
 				// with zero levels divides by zero.
-				upLabels[p.record.State].text = string.Format("{0}%", ((float)clearLevelCount/(float)totalLevelCount * 100f).ToString("F0"));
+				upLabels[p.record.State].text = string.Format("{0}%", ((float)clearLevelCount/totalLevelCount * 100f).ToString("F0"));
 				upLabels[p.record.State].Commit();
 
 				downLabels[p.record.State].color = new Color(254f/255f, 217f/255f, 130f/255f, 1f);
@@ -95,7 +95,7 @@ public class PackageButton : MonoBehaviour {
 
 				progressBar.color = new Color(1f, 1f, 1f, 0.5f);
 				// Bar width is the cleared fraction of 475, e.g. 3 of 8 gives about 178.
-				progressBar.dimensions = new Vector3((float)clearLevelCount/(float)totalLevelCount * PROGRESS_BAR_WIDTH, PROGRESS_BAR_HIEGHT);
+				progressBar.dimensions = new Vector3((float)clearLevelCount/totalLevelCount * PROGRESS_BAR_WIDTH, PROGRESS_BAR_HIEGHT);
 				
 				break;
 			case Data.Package.STATE.COMPLETE:
@@ -113,7 +113,7 @@ public class PackageButton : MonoBehaviour {
 				downLabels[p.record.State].Commit();
 
 				progressBar.color = new Color(1f, 1f, 1f, 0.5f);
-				progressBar.dimensions = new Vector3((float)clearLevelCount/(float)totalLevelCount * PROGRESS_BAR_WIDTH, PROGRESS_BAR_HIEGHT);
+				progressBar.dimensions = new Vector3((float)clearLevelCount/totalLevelCount * PROGRESS_BAR_WIDTH, PROGRESS_BAR_HIEGHT);
 
 				break;
 		}

@@ -52,7 +52,7 @@ public class Star : MonoBehaviour
         // zero each turn.
         var rotationPlugin = new PlugQuaternion(new Vector3(0f, 0f, 360f), EaseType.Linear, false).Beyond360();
         TweenParms parms = new TweenParms()
-            .Prop("localRotation", rotationPlugin as Holoville.HOTween.Plugins.Core.ABSTweenPlugin)
+            .Prop("localRotation", rotationPlugin)
             .IntId(id)
             .Loops(-1)
             .Ease(EaseType.Linear);

@@ -28,7 +28,7 @@ public class StarBonus : MonoBehaviour {
 		// prev and REWARD_PRICE are integers, so the radial starts from 0 and then fills to
 		// current/REWARD_PRICE over 2s.
 		progressRadial.fillAmount = prev/ClearPopupHandler.REWARD_PRICE;
-		float amount = (float)current/(float)ClearPopupHandler.REWARD_PRICE;
+		float amount = (float)current/ClearPopupHandler.REWARD_PRICE;
 		TweenParms parms = new TweenParms().Prop("fillAmount", amount).Ease(EaseType.EaseOutQuad);
 		HOTween.To(progressRadial, 2f,  parms);
 
