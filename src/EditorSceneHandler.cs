@@ -141,8 +141,8 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 		saveLevelData.groundPath = new double[pathData.Count * 2];	/// x, y 때문에 배열이 두배
 
 		for(int i = 0, j = 0; j < pathData.Count*2; j+=2, i++) {
-			saveLevelData.groundPath[j] = System.Math.Round((double)pathData[i].x, 2);
-			saveLevelData.groundPath[j + 1] = System.Math.Round((double)pathData[i].y, 2);
+			saveLevelData.groundPath[j] = System.Math.Round(pathData[i].x, 2);
+			saveLevelData.groundPath[j + 1] = System.Math.Round(pathData[i].y, 2);
 		}
 
 		/// 볼
@@ -165,11 +165,11 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 	/// </summary>
 	void OnMerge()
 	{
-		string stagePath = conditions.packageName;
-		string logPath = string.Format("Assets/Data/text/pkg_" + stagePath + ".txt");
+		string packageName = conditions.packageName;
+		string filePath = "Assets/Data/text/pkg_" + packageName + ".txt";
 
-		string str = SerializeAllLevelAtPath(stagePath);
-		File.WriteAllText(logPath, str);
+		string str = SerializeAllLevelAtPath(packageName);
+		File.WriteAllText(filePath, str);
 		Debug.Log(" -----  merge  -----" + str);
 	}
 
@@ -264,8 +264,8 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 	{
 		List<Vector3> path = GetPathData();
 		for(int i = 0; i < path.Count; i++) {
-			float x = (float)System.Math.Round((double)path[i].x, point);
-			float y = (float)System.Math.Round((double)path[i].y, point);
+			float x = (float)System.Math.Round(path[i].x, point);
+			float y = (float)System.Math.Round(path[i].y, point);
 			path[i] = new Vector3(x, y, 0);
 		}
 
@@ -277,9 +277,9 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 	{
 		string serialzeStr = JsonWriter.Serialize(level);
 		// The file name is index + 1, so index 0 is saved as 1.txt.
-		string logPath = string.Format("{0}/{1}.txt", GetSplitTextPath(conditions.packageName), level.index + 1);	/// 저장하는 값은 인덱스에 1을 더해줍니다. 레벨의 인덱스는 0부터 시작이지만 파일 이름은 1부터 시작입니다.
-		File.WriteAllText(logPath, serialzeStr);
-		Debug.Log("EditorSceneHandler.SaveLevelToFile : " + logPath);
+		string filePath = string.Format("{0}/{1}.txt", GetSplitTextPath(conditions.packageName), level.index + 1);	/// 저장하는 값은 인덱스에 1을 더해줍니다. 레벨의 인덱스는 0부터 시작이지만 파일 이름은 1부터 시작입니다.
+		File.WriteAllText(filePath, serialzeStr);
+		Debug.Log("EditorSceneHandler.SaveLevelToFile : " + filePath);
 	}
 
 	Data.Level LoadLevelFromFile(int index)
@@ -290,8 +290,8 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 			return null;
 		}
 		Debug.Log("LevelEditorSceneHandler.LoadLevel : " + path);
-		string logStr = File.ReadAllText(path);
-		Data.Level loadLevelData = JsonReader.Deserialize<Data.Level>(logStr);
+		string fileText = File.ReadAllText(path);
+		Data.Level loadLevelData = JsonReader.Deserialize<Data.Level>(fileText);
 		return loadLevelData;
 	}
 
@@ -305,12 +305,12 @@ public class EditorSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 		int length = path.Length;
 		List<Data.Level> levels = new List<Data.Level>();
 		for(int i = 0; i < length; i++) {
-			string logPath = string.Format("{0}/{1}.txt", GetSplitTextPath(packageName), i + 1);
-			if(!File.Exists(logPath)) {
+			string filePath = string.Format("{0}/{1}.txt", GetSplitTextPath(packageName), i + 1);
+			if(!File.Exists(filePath)) {
 				Debug.LogError(string.Format("{1} / {0}.txt 없는 레벨입니다. 레벨파일을 만들어주세요", i + 1, conditions.packageName));
 				break;
 			}
-			Data.Level loadLevelData = JsonReader.Deserialize<Data.Level>(File.ReadAllText(logPath));
+			Data.Level loadLevelData = JsonReader.Deserialize<Data.Level>(File.ReadAllText(filePath));
 
             levels.Add(loadLevelData);
             
