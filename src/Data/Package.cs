@@ -1,4 +1,5 @@
 using JsonFx.Json;
+using UnityEngine;
 
 namespace Data
 {
@@ -39,6 +40,7 @@ namespace Data
 			for (int i = 0; i < levels.Length; i++)
 				Context.Write(Key + "." + i, levels[i].record);
 			Context.Write(Key, record);
+			PlayerPrefs.Save();
 		}
 
 		internal void LoadContext()

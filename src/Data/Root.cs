@@ -84,11 +84,13 @@ namespace Data
 		public void SaveContext()
 		{
 			Context.Write(key, record);
+			PlayerPrefs.Save();
 		}
 	}
 
 	/// <summary>
-	/// Saved progress: each record is kept as JSON in PlayerPrefs under its own key.
+	/// Saved progress: each record is kept as JSON in PlayerPrefs under its own key; the caller
+	/// saves PlayerPrefs once its records are written.
 	/// </summary>
 	static class Context
 	{
@@ -100,7 +102,6 @@ namespace Data
 		public static void Write(string key, object record)
 		{
 			PlayerPrefs.SetString(key, JsonWriter.Serialize(record));
-			PlayerPrefs.Save();
 		}
 	}
 }
